@@ -41,18 +41,27 @@ namespace SpectrumBarView.Tests
 
         static readonly byte[] Levels = { 33, 37, 43, 47, 53, 57, 63, 67 };
 
-        [Fact]
-        public void HostedOnAFormPaintsItsDarkBackground()
+        static void OnShownForm(Action<SpectrumBarView> check)
         {
             using (var form = new Form())
             {
                 var view = new SpectrumBarView();
                 form.Controls.Add(view);
                 form.Show();
+                Application.DoEvents();
+                check(view);
+            }
+        }
+
+        [Fact]
+        public void HostedOnAFormPaintsItsDarkBackground()
+        {
+            OnShownForm(view =>
+            {
                 using (var b = Render(view))
                     Assert.True(Is(b, view.Width / 2, view.Height / 2, Background));
                 Assert.True((bool)typeof(Control).GetProperty("DoubleBuffered", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
-            }
+            });
         }
 
         [Fact]
@@ -126,17 +135,13 @@ namespace SpectrumBarView.Tests
         [Fact]
         public void ResizeAfterLoadInvalidates()
         {
-            using (var form = new Form())
+            OnShownForm(view =>
             {
-                var view = new SpectrumBarView();
-                form.Controls.Add(view);
-                form.Show();
-                Application.DoEvents();
                 int invalidated = 0;
                 view.Invalidated += (s, e) => invalidated++;
                 view.Width += 20;
                 Assert.True(invalidated > 0);
-            }
+            });
         }
     }
 }
