@@ -17,6 +17,17 @@ namespace SpectrumBarView
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_textFont.Dispose();
+                m_textBrush.Dispose();
+                m_textFormat.Dispose();
+                m_gridPen.Dispose();
+                m_barPen.Dispose();
+                m_cursorBrush.Dispose();
+                m_cursorHLinePen.Dispose();
+                m_cursorTextFormat.Dispose();
+            }
             base.Dispose(disposing);
         }
 
