@@ -103,7 +103,7 @@ namespace SpectrumBarView
         {
             // This value is computed here during painting and DbDataToX reads it afterwards, so
             // DrawGrid must run before DrawData.
-            m_pixelsPerDb = (float)(this.Width - LEFT_PAD - RIGHT_PAD) / (float)(m_maxDb - m_minDb);
+            m_pixelsPerDb = (float)(this.Width - LEFT_PAD - RIGHT_PAD) / (m_maxDb - m_minDb);
 
             
             for (int i = m_minDb; i <= m_maxDb; i++)
@@ -116,7 +116,7 @@ namespace SpectrumBarView
 
                     e.Graphics.DrawLine(m_gridPen, x, 0, x, this.Height);
 
-                    string label = string.Format("{0} dB", (int)i);
+                    string label = string.Format("{0} dB", i);
 
                     e.Graphics.DrawString(label, m_textFont, m_textBrush, x, 2, m_textFormat);   
                 }                
@@ -142,7 +142,7 @@ namespace SpectrumBarView
                     // Bin i sits m_bins - i bins up from the top margin, so the highest bin is
                     // drawn at the top; e.g. with 512 bins and 1 pixel per bin, bin 1 is at y =
                     // 531.
-                    int y = (int)(((m_bins - i) * m_pixelsPerBin) + TOP_MARGIN);
+                    int y = ((m_bins - i) * m_pixelsPerBin) + TOP_MARGIN;
 
                     // Each segment joins the previous bin's level, one bin lower, to this one, so
                     // the loop starts at 1 and bin 0 is only an anchor point.
@@ -158,7 +158,7 @@ namespace SpectrumBarView
                         string fLabel = string.Format("{0} HZ", (int)(FreqHzPerBin() * m_currentCursorBin));
                         e.Graphics.DrawString(fLabel, m_textFont, m_textBrush, 0, y - 15, m_cursorTextFormat);
 
-                        string dbLabel = string.Format("{0} dB",(int)(m_data[m_currentCursorBin]*-1));
+                        string dbLabel = string.Format("{0} dB",m_data[m_currentCursorBin]*-1);
                         e.Graphics.DrawString(dbLabel, m_textFont, m_textBrush, 0, y, m_cursorTextFormat);
                     }
                 }
@@ -169,7 +169,7 @@ namespace SpectrumBarView
         {
             // The transform size is twice the bin count; e.g. 44100 Hz with a 1024-point window
             // gives about 43.07 Hz per bin.
-            return (float)m_sampleRate / (float)(m_bins * 2);
+            return (float)m_sampleRate / (m_bins * 2);
         }
 
         protected override void OnPaint(PaintEventArgs e)
